@@ -15,6 +15,7 @@ namespace LT55AutoUpdate
         private const string UPDATE_URL = "http://updates.example/lt55/";
         private static string _availableVersion;
         private bool _started = false;
+        private WebClient _client;
 
         public event EventHandler DownloadComplete;
         public event ErrorEventHandler DownloadError;
@@ -35,7 +36,7 @@ namespace LT55AutoUpdate
         {
             try
             {
-                using (WebClient client = new WebClient())
+                using (WebClient client = _client = new WebClient())
                 {
                     //Set up url and temp file
                     string executablePath = Application.ExecutablePath;
@@ -138,6 +139,7 @@ namespace LT55AutoUpdate
                 p1.StartInfo.CreateNoWindow = true;
                 p1.StartInfo.UseShellExecute = false;
                 p1.StartInfo.RedirectStandardOutput = true;
+                p1.EnableRaisingEvents = true;
                 p1.Exited += new EventHandler(p1_Exited);
                 p1.Start();
                 string outputString = p1.StandardOutput.ReadToEnd();
@@ -167,7 +169,7 @@ namespace LT55AutoUpdate
 
         void p1_Exited(object sender, EventArgs e)
         {
-            if (InstallComplete != null)
+            if (InstallComplete != null && ((System.Diagnostics.Process)sender).ExitCode == 0)
             {
                 InstallComplete(this, EventArgs.Empty);
             }
@@ -341,7 +343,10 @@ namespace LT55AutoUpdate
 
         public void Cancel()
         {
-            
+            if (_client != null)
+            {
+                _client.CancelAsync();
+            }
         }
 
         public static string ApplicationDataPath
