@@ -84,6 +84,13 @@ namespace LT55AutoUpdate
         //-----------------------------------------------------------------------------------
         private void _autoUpdate_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
+            // A report that arrives after the download completed or was cancelled would overwrite the
+            // later steps, or reach a window that is already closed.
+            if (_updated)
+            {
+                return;
+            }
+
             // Same marshalling as the download-started handler, so controls are only touched on
             // the UI thread.
             if (this.InvokeRequired)

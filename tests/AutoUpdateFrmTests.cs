@@ -112,6 +112,9 @@ namespace LT55AutoUpdate.Tests
             {
                 ((Button)form.Controls["LaunchAppPB"]).PerformClick();
                 UpdateServer.Pump(() => File.Exists(launched));
+                // Lets the application exit: a process that ends while the next test's install lists the
+                // running processes makes Mono's ProcessName throw.
+                System.Threading.Thread.Sleep(1000);
 
                 Assert.Equal("1.0.0.1\n", File.ReadAllText(launched));
                 Assert.True(form.IsDisposed);

@@ -94,6 +94,7 @@ namespace LT55AutoUpdate.Tests
         public void Dispose()
         {
             _server.Kill();
+            _server.WaitForExit();
             Directory.Delete(_root, true);
             foreach (string file in new[] { "update/update.zip", "update/devices.zip", "update/testing.txt", "update/testing_nextgen.txt",
                 "update/testing_nextgen_pre.txt", "LT55.encrypt", "launched.txt", "installed.txt", "padding.bin" })
