@@ -99,7 +99,7 @@ namespace LT55AutoUpdate
             while (foundLaserTemplatorProcess)
             {
                 foundLaserTemplatorProcess = false;
-                foreach (System.Diagnostics.Process proc in System.Diagnostics.Process.GetProcesses())
+                foreach (System.Diagnostics.Process proc in System.Diagnostics.Process.GetProcessesByName("evnevan.precisionlasertemplator"))
                 {
                     if (proc.ProcessName.ToLower() == "evnevan.precisionlasertemplator")
                     {

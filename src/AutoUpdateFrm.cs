@@ -84,19 +84,17 @@ namespace LT55AutoUpdate
         //-----------------------------------------------------------------------------------
         private void _autoUpdate_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            // A report that arrives after the download completed or was cancelled would overwrite the
-            // later steps, or reach a window that is already closed.
-            if (_updated)
-            {
-                return;
-            }
-
             // Same marshalling as the download-started handler, so controls are only touched on
             // the UI thread.
             if (this.InvokeRequired)
             {
-                DownloadProgressChangedEventHandler dl = _autoUpdate_DownloadProgressChanged;
-                this.Invoke(dl, new object[] { sender, e });               
+                // Reports and the completion arrive in no fixed order: one that comes after Cancel
+                // closed the window is dropped.
+                if (!this.IsDisposed)
+                {
+                    DownloadProgressChangedEventHandler dl = _autoUpdate_DownloadProgressChanged;
+                    this.Invoke(dl, new object[] { sender, e });
+                }
             }
             else
             {
@@ -104,8 +102,11 @@ namespace LT55AutoUpdate
                 // is why Maximum is set to 100 when the download starts.
                 DownloadProgressBar.Value = e.ProgressPercentage;
                 // For example, at 45% with two steps this shows "Step 1 of 2: Downloading Update
-                // (45%)".
-                this.StepST.Text = string.Format("Step 1 of {0}: Downloading Update ({1}%)", _totalSteps, e.ProgressPercentage);                
+                // (45%)". A report that comes after the download completed leaves the later steps.
+                if (!_updated)
+                {
+                    this.StepST.Text = string.Format("Step 1 of {0}: Downloading Update ({1}%)", _totalSteps, e.ProgressPercentage);                
+                }
             }
         }
 

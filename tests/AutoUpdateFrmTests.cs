@@ -112,9 +112,8 @@ namespace LT55AutoUpdate.Tests
             {
                 ((Button)form.Controls["LaunchAppPB"]).PerformClick();
                 UpdateServer.Pump(() => File.Exists(launched));
-                // Lets the application exit: a process that ends while the next test's install lists the
-                // running processes makes Mono's ProcessName throw.
-                System.Threading.Thread.Sleep(1000);
+                // The next test's install would find the application still running.
+                UpdateServer.Pump(() => System.Diagnostics.Process.GetProcessesByName("EvneVan.PrecisionLaserTemplator").Length == 0);
 
                 Assert.Equal("1.0.0.1\n", File.ReadAllText(launched));
                 Assert.True(form.IsDisposed);
