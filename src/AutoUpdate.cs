@@ -64,7 +64,15 @@ namespace LT55AutoUpdate
 
         void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if (DownloadComplete != null)
+            // A failed download is an error; a cancelled one still completes, so Cancel can close.
+            if (e.Error != null && !e.Cancelled)
+            {
+                if (DownloadError != null)
+                {
+                    DownloadError(this, new ErrorEventArgs(e.Error));
+                }
+            }
+            else if (DownloadComplete != null)
             {
                 DownloadComplete(this, EventArgs.Empty);
             }

@@ -144,6 +144,9 @@ namespace LT55AutoUpdate
             }
             else
             {
+                // Nothing is left to run, so Cancel closes the updater at once.
+                _updated = true;
+                _installed = true;
                 StepST.Text = "Error Downloading Update";
                 LaunchAppPB.Visible = true;
 
@@ -212,6 +215,8 @@ namespace LT55AutoUpdate
             }
             else
             {
+                // Nothing is left to run, so Cancel closes the updater at once.
+                _installed = true;
                 StepST.Text = "Error Installing Update";
                 LaunchAppPB.Visible = true;
 
@@ -227,8 +232,8 @@ namespace LT55AutoUpdate
             _autoUpdate.Cancel();
 
             // Exits immediately only when there is nothing left to run: no newer version was
-            // found, or the install completed. Otherwise the exit waits for the download-complete
-            // path.
+            // found, the install completed, or a step failed. Otherwise the exit waits for the
+            // download-complete path.
             if (_updated == true && _installed == true)
             {
                 Application.Exit();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using Xunit;
 
 namespace LT55AutoUpdate.Tests
@@ -71,6 +72,25 @@ namespace LT55AutoUpdate.Tests
                 UpdateServer.Pump(() => File.Exists(installed));
 
                 Assert.True(File.Exists(installed));
+            }
+        }
+
+        [Fact]
+        public void DownloadOfAMissingPackageRaisesDownloadErrorOnly()
+        {
+            using (new UpdateServer("1.0.0.3"))
+            {
+                AutoUpdate autoUpdate = new AutoUpdate();
+                Exception error = null;
+                bool completed = false;
+                autoUpdate.DownloadError += (sender, e) => error = e.GetException();
+                autoUpdate.DownloadComplete += (sender, e) => completed = true;
+
+                autoUpdate.BeginDownload("1.0.0.3");
+                UpdateServer.Pump(() => error != null || completed);
+
+                Assert.IsType<WebException>(error);
+                Assert.False(completed);
             }
         }
 
